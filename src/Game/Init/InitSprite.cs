@@ -552,8 +552,17 @@ namespace Game.Init
             }
         }
 
+        /// <summary>
+        /// Shows a pooled blood splash that its Disable component hides again.
+        /// </summary>
         public static void intBlood(Vector3 pos,Vector3 rot,int order,int state)
         {
+            GameObject temp = ObjectPoolerManager.Instance.BloodPooler.GetPooledObject();
+            temp.transform.position = pos;
+            temp.transform.eulerAngles = rot;
+            temp.GetComponent<SpriteRenderer>().sortingOrder = order;
+            temp.SetActive(true);
+            temp.GetComponent<Disable>().setTime(0.5f);
         }
 
     }

@@ -4,13 +4,7 @@ using UnityEngine.SceneManagement;
 using System;
 
 using UnityEngine.SocialPlatforms;
-using UnityEngine.SocialPlatforms.Impl;
-using UnityEngine.SocialPlatforms.GameCenter;
-using GooglePlayGames.BasicApi.SavedGame;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi.Events;
-using GooglePlayGames.BasicApi;
-using UnityEngine.Sprites;
 
 namespace Game.Screen
 {
