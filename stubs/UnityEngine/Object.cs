@@ -164,6 +164,11 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>() where T : class
+        {
+            return mComponents.OfType<T>().ToArray();
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
