@@ -13,6 +13,7 @@ namespace Example
     {
         public static void Main(string[] args)
         {
+            Engine.reset();
             PlayerPrefs.useFile(Path.Combine(AppContext.BaseDirectory, "prefs.txt"));
             Scenes.register();
             SceneManager.LoadScene("Splash");
