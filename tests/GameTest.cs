@@ -23,9 +23,13 @@ namespace Tests
             Global.newTower = 0;
         }
 
+        /// <summary>
+        /// Loads a scene and runs the frame in which its scripts start.
+        /// </summary>
         protected static void load(string scene)
         {
             SceneManager.LoadScene(scene);
+            Engine.frame();
             Engine.frame();
         }
 
@@ -40,9 +44,12 @@ namespace Tests
             Player.wait(3.2f);
         }
 
+        /// <summary>
+        /// The first object of the scene with that name, active or not.
+        /// </summary>
         protected static GameObject find(string name)
         {
-            return GameObject.Find(name);
+            return Engine.all().FirstOrDefault(go => go.name == name);
         }
 
         protected static T component<T>(string name) where T : class
