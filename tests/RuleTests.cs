@@ -200,6 +200,24 @@ namespace Tests
         }
 
         [Fact]
+        public void catapultFiresWhereItIsDraggedAndReloads()
+        {
+            play(1);
+            InitSprite.initTower(13, tile(3, 6));
+            Enemy enemy = spawn(2, 3, -2);
+            Player.drag(2, 0, -2, 0.5f);
+            Tower catapult = ValriroUtil.getListTower(13).Single().GetComponent<Tower>();
+            Assert.Equal(-2, catapult.mTower.targetPosX, 1);
+            Player.wait(3);
+            Assert.True(enemy.mModel.curHeath < 200);
+            Assert.Equal("Idie", catapult.GetComponent<SkeletonAnimation>().AnimationName);
+            Assert.DoesNotContain(Engine.all(), go => go.GetComponent<Target>() != null && go.activeInHierarchy);
+            Player.wait(45);
+            Assert.Equal("IdieRock", catapult.GetComponent<SkeletonAnimation>().AnimationName);
+            noErrors();
+        }
+
+        [Fact]
         public void queriesFindLivingEnemiesByLaneAndRange()
         {
             load("Main");

@@ -34,6 +34,11 @@ namespace Tests
         public void homeButtonsOpenTheirScenesAndRankIsRefused()
         {
             load("Home");
+            var output = new System.IO.StringWriter();
+            System.Console.SetOut(output);
+            Player.click("Home", "clickRate");
+            System.Console.SetOut(new System.IO.StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+            Assert.Contains("market://details?id=", output.ToString());
             Player.click("Home", "clickRank");
             Assert.IsType<PlayGamesPlatform>(Social.Active);
             Player.click("Home", "clickMap");
@@ -87,6 +92,9 @@ namespace Tests
             Player.wait(0.6f);
             Assert.Equal("NewTower", Engine.sceneName);
             Assert.Equal(14, Global.map);
+            load("Menu");
+            Player.escape();
+            Assert.Equal("Home", Engine.sceneName);
             noErrors();
         }
 
@@ -107,6 +115,9 @@ namespace Tests
             Player.click("Script", "clickPlay");
             Assert.Equal("Main", Engine.sceneName);
             Assert.Equal(0, Global.newTower);
+            load("NewTower");
+            Player.escape();
+            Assert.Equal("Home", Engine.sceneName);
             noErrors();
         }
 

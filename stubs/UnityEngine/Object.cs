@@ -60,20 +60,12 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (obj is GameObject go)
-            {
-                go.destroy();
-            }
-            else if (obj is Component c)
-            {
-                c.mDestroyed = true;
-                c.gameObject.mComponents.Remove(c);
-            }
+            ((GameObject)obj).destroy();
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            Engine.keep((target as GameObject) ?? ((Component)target).gameObject);
+            Engine.keep((GameObject)target);
         }
     }
 
@@ -227,6 +219,7 @@ namespace UnityEngine
             {
                 Engine.deactivate(this);
             }
+            Engine.changed();
             foreach (GameObject go in Engine.tree(this).ToList())
             {
                 go.mDestroyed = true;
@@ -369,6 +362,7 @@ namespace UnityEngine
                 if (value != null)
                 {
                     value.mChildren.Add(this);
+                    Engine.changed();
                 }
                 else if (!gameObject.mDestroyed)
                 {

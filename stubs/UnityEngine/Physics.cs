@@ -142,13 +142,19 @@ namespace UnityEngine
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
             }
             List<Collider2D> all = colliders();
-            var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < all.Count; i++)
+            List<Collider2D> moving = all.Where(c => c.GetComponent<Rigidbody2D>() != null).ToList();
+            var rank = new Dictionary<Collider2D, int>();
+            for (int i = 0; i < moving.Count; i++)
             {
-                for (int j = i + 1; j < all.Count; j++)
+                rank[moving[i]] = i;
+            }
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < moving.Count; i++)
+            {
+                Collider2D a = moving[i];
+                foreach (Collider2D b in all)
                 {
-                    Collider2D a = all[i], b = all[j];
-                    if (a.gameObject != b.gameObject && (a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null)
+                    if ((!rank.TryGetValue(b, out int j) || j > i) && a.gameObject != b.gameObject
                         && !sIgnored.Contains((a.gameObject.layer, b.gameObject.layer)) && a.overlaps(b))
                     {
                         now.Add(sContacts.Contains((b, a)) ? (b, a) : (a, b));
