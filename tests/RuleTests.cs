@@ -61,6 +61,8 @@ namespace Tests
             hit(enemy, 34);
             Assert.Equal(1, enemy.mSlotState);
             Assert.Equal(0, alpha(enemy, kw.right_hand));
+            Assert.Contains(ObjectPoolerManager.Instance.BloodPooler.PooledObjects, go => go.activeSelf);
+            Assert.Contains(ObjectPoolerManager.Instance.RemoveSplotPooler.PooledObjects, go => go.activeSelf);
             hit(enemy, 33);
             Assert.Equal(2, enemy.mSlotState);
             Assert.Equal(0, alpha(enemy, kw.left_hand));
