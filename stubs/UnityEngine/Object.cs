@@ -122,7 +122,7 @@ namespace UnityEngine
                 {
                     t = t.parent;
                 }
-                return !mDestroyed && !t.gameObject.mAsset && Engine.isRoot(t.gameObject);
+                return !mDestroyed && !t.gameObject.mAsset && t.gameObject.mRoot;
             }
         }
 
@@ -267,7 +267,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v = f.GetValue(this);
-                    if (v != null && !(v is Transform && f.DeclaringType == typeof(Transform)) && map.TryGetValue(v, out object nv))
+                    if (v != null && map.TryGetValue(v, out object nv))
                     {
                         f.SetValue(this, nv);
                     }
