@@ -213,19 +213,10 @@ namespace Example
             box(coin, 0.8f, 0.8f);
             fill(coin.AddComponent<CoinAndPower>());
             manager.CoinPrefab = Engine.asset(coin);
-            GameObject sound = obj("Audio");
-            sound.AddComponent<AudioSource>();
-            sound.AddComponent<Disable>();
-            manager.AudioPrefab = Engine.asset(sound);
-            GameObject part = obj("RemoveSlot");
-            part.AddComponent<SpriteRenderer>();
-            part.AddComponent<Rigidbody2D>();
-            fill(part.AddComponent<RemoveSlot>());
-            manager.RemoveSplotPrefab = Engine.asset(part);
-            GameObject blood = obj("Blood");
-            blood.AddComponent<SpriteRenderer>();
-            blood.AddComponent<Disable>();
-            manager.BloodPrefab = Engine.asset(blood);
+            manager.AudioPrefab = Engine.asset(new GameObject("Audio", typeof(AudioSource), typeof(Disable)));
+            manager.BloodPrefab = Engine.asset(new GameObject("Blood", typeof(SpriteRenderer), typeof(Disable)));
+            manager.RemoveSplotPrefab = Engine.asset(new GameObject("RemoveSlot", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(RemoveSlot)));
+            fill(manager.RemoveSplotPrefab.GetComponent<RemoveSlot>());
 
             obj("ObjectEnemyPooler");
             obj("ObjectTowerPooler");
