@@ -39,7 +39,16 @@ namespace Example
                 if (m != null)
                 {
                     Input.release(Input.mousePosition);
-                    m.Invoke(b, arg.HasValue ? new object[] { arg.Value } : null);
+                    try
+                    {
+                        m.Invoke(b, arg.HasValue ? new object[] { arg.Value } : null);
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        // logged as the engine logs a script's exception; the frame still runs
+                        Engine.errors.Add(e.InnerException);
+                        Console.Error.WriteLine(e.InnerException);
+                    }
                     Engine.frame();
                     return;
                 }
