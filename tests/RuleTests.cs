@@ -189,7 +189,11 @@ namespace Tests
             load("Main");
             TowerModel triple = new TowerModel { state = 7, step = 3, posX = 0 };
             InitSkill.initSkill(triple, false);
-            Assert.Equal(new[] { -1.2f, 0, 1.2f }, skills(7).Select(s => s.transform.position.y - 1).OrderBy(y => y).Select(y => (float)System.Math.Round(y, 1)));
+            // In lane 1 the shot and the super's first sweep find no lane above.
+            TowerModel top = new TowerModel { state = 7, step = 1, posX = 0 };
+            InitSkill.initSkill(top, false);
+            InitSkill.initSkill(top, true);
+            Assert.Equal(new[] { -1.2f, 0, 1.2f, 1.2f, 2.4f }, skills(7).Select(s => s.transform.position.y - 1).OrderBy(y => y).Select(y => (float)System.Math.Round(y, 1)));
             TowerModel fan = new TowerModel { state = 6, step = 1, posX = 0 };
             InitSkill.initSkill(fan, true);
             InitSkill.initSkill(fan, true);
@@ -199,6 +203,10 @@ namespace Tests
             InitSkill.initSkill(star, false);
             Assert.Equal(8, skills(19).Count);
             Assert.Equal(0, star.level);
+            // A mine fires once as it goes off.
+            InitSprite.initTower(25, tile(3, 2));
+            Player.wait(1.55f);
+            Assert.Single(skills(25));
         }
 
         [Fact]

@@ -187,6 +187,11 @@ namespace Game.Init {
                 {
                     step = tower.step + 1;
                 }
+                // As in initSkill6, a computed step of 0 is shifted to -1, which spawns nothing.
+                if (step == 0)
+                {
+                    step = -1;
+                }
                 initGeneralSkill(step, tower, isSuper);
                 tower.level++;
                 if (tower.level == 6)
@@ -198,7 +203,11 @@ namespace Game.Init {
             {
                 initGeneralSkill(tower.step, tower, isSuper);
                 initGeneralSkill(tower.step + 1, tower, isSuper);
-                initGeneralSkill(tower.step - 1, tower, isSuper);
+                // Lane 1 has no lane above it; step 0 would mean the own lane again.
+                if (tower.step > 1)
+                {
+                    initGeneralSkill(tower.step - 1, tower, isSuper);
+                }
             }
         }
 

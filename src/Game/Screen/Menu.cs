@@ -15,6 +15,7 @@ namespace Game.Screen
 	public GameObject bg;
 		public Sprite sCampagn1,sCampagn2,sCampagn3,sCampagn4;
 		int mMapState=0;
+		IEnumerator mAniMap;
 		public AudioSource click;
 		public AudioSource touch;
 
@@ -118,7 +119,12 @@ namespace Game.Screen
 
 			setStar ();
 
-			StartCoroutine(aniMap());
+			// A page change stops the pop-in of the page before, so only one runs at a time.
+			if (mAniMap != null) {
+				StopCoroutine (mAniMap);
+			}
+			mAniMap = aniMap ();
+			StartCoroutine(mAniMap);
 		}
 		/// <summary>
 		/// Hides every button, then grows each from scale 0 to 1 in turn at rate 15, about 1/15 s

@@ -96,8 +96,9 @@ namespace Game.SpriteGame
                     {
                         Eat();
                     }
-                    else
+                    else if (mSlotState != 3 && mSlotState != 4)
                     {
+                        // Like Eat, a dead or dying type 13 (stages 3 and 4) throws nothing.
                         Eat13();
                     }
                     break;

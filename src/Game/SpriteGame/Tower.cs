@@ -84,7 +84,7 @@ namespace Game.SpriteGame
                 mIsDoubleShadow = true;
                 // Remembers the shadow's original scale, since the super skill enlarges it to 2
                 // and the "Idie" event restores it.
-                shadowSize = transform.localScale;
+                shadowSize = transform.GetChild(0).localScale;
             }
             else
             {
@@ -129,16 +129,16 @@ namespace Game.SpriteGame
             switch (e.Data.Name)
             {
                 case "Attack":
-                    // These one-shot states hide themselves on the attack event; state 24 then
-                    // still attacks below because it is not 26.
+                    // These one-shot states hide themselves on the attack event; disable()
+                    // already attacks for 25 and 27, so only 24 and 29 attack below.
                     if (mTower.state == 24 || mTower.state == 25 || mTower.state == 27
                         || mTower.state == 29)
                     {
                         disable();
                     }
                     // State 26 attacks only while an enemy is inside its trigger; every other
-                    // state always attacks on this event.
-                    if ((mTower.state != 26) || (mTower.state == 26 && misEnemyOn))
+                    // state but 25 and 27 always attacks on this event.
+                    if ((mTower.state != 26 && mTower.state != 25 && mTower.state != 27) || (mTower.state == 26 && misEnemyOn))
                     {
                         attack(false);
                     }
