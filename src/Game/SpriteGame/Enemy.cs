@@ -39,7 +39,7 @@ namespace Game.SpriteGame
         {
             mFrozenTime = 10.0f;
             SkeletonAnimation skeletonAnimation = gameObject.GetComponent<SkeletonAnimation>();
-            skeletonAnimation.state.Event += new Spine.AnimationState.EventDelegate(BroncaEvent);
+            skeletonAnimation.state.Event += HandleEvent;
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Game.SpriteGame
             }
         }
 
-        private void BroncaEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
+        private void HandleEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
         {
             if (Global.isGameOver)
             {

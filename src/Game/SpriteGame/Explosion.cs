@@ -14,10 +14,10 @@ namespace Game.SpriteGame
 			SkeletonAnimation skeletonAnim = gameObject.GetComponent<SkeletonAnimation> ();
 			// Subscribes once in Start, so re-enabling a pooled explosion does not add a second
 			// handler.
-			skeletonAnim.state.Event += BroncaEvent;
+			skeletonAnim.state.Event += HandleEvent;
 		}
 
-		void BroncaEvent (Spine.AnimationState state, int trackIndex, Spine.Event e)
+		void HandleEvent (Spine.AnimationState state, int trackIndex, Spine.Event e)
 		{
 			switch (e.Data.Name) {
 			case "finish":

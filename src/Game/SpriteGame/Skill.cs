@@ -26,10 +26,10 @@ namespace Game.SpriteGame
 		void Start ()
 		{
 			SkeletonAnimation skeletonAnim = gameObject.GetComponent<SkeletonAnimation> ();
-			skeletonAnim.state.Event += BroncaEvent;
+			skeletonAnim.state.Event += HandleEvent;
 		}
 		
-		void BroncaEvent (Spine.AnimationState state, int trackIndex, Spine.Event e)
+		void HandleEvent (Spine.AnimationState state, int trackIndex, Spine.Event e)
 		{
 			switch (e.Data.Name) {
 			case "finish":

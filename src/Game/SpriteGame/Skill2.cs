@@ -20,11 +20,11 @@ namespace Game.SpriteGame
             SkeletonAnimation skeleton = gameObject.GetComponent<SkeletonAnimation>();
             // Subscribes once in Start; the handler stays attached across pool reuse because the
             // component is never destroyed here.
-            skeleton.state.Event += BroncaEvent;
+            skeleton.state.Event += HandleEvent;
         }
 
      
-        void BroncaEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
+        void HandleEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
         {
             switch (e.Data.Name)
             {

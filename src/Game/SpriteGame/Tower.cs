@@ -51,7 +51,7 @@ namespace Game.SpriteGame
         {
             objPooler = GameObject.Find("ObjectEnemyPooler");
             SkeletonAnimation skeleton = gameObject.GetComponent<SkeletonAnimation>();
-            skeleton.state.Event += BroncaEvent;
+            skeleton.state.Event += HandleEvent;
             // Listed states never run the timed shoot check in Update; they attack through events
             // or triggers instead.
             if (mTower.state != 2 && mTower.state != 11 && mTower.state != 12 && mTower.state != 13
@@ -124,7 +124,7 @@ namespace Game.SpriteGame
                 }
             }
         }
-        void BroncaEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
+        void HandleEvent(Spine.AnimationState state, int trackIndex, Spine.Event e)
         {
             switch (e.Data.Name)
             {
