@@ -185,13 +185,13 @@ namespace Game.Init
                 {
                     Global.map = Global.map - 48;
                     Global.survivalMode = 1;
-                    Global.survivalMode = Global.survivalMode + (int)(Global.map / 5);
+                    Global.survivalMode = Global.survivalMode + Global.map / 5;
                     int temp = Global.map % 5;
                     if (temp == 0)
                     {
                         temp = 5;
                     }
-                    Global.map = (int)temp + 43;
+                    Global.map = temp + 43;
                 }
                 SceneManager.LoadScene("Main");
             }

@@ -21,7 +21,7 @@ namespace Game.SpriteGame
 
         float LastShootTime = 0;
         public Game.Model.TowerModel mTower;
-        private bool misEnemyOn = false;
+        private bool mIsEnemyOn = false;
         private GameObject targetGo;
         private Vector2 location;
         public bool mIsSuperSkill;
@@ -43,7 +43,7 @@ namespace Game.SpriteGame
             mTower = tower;
             // Restores the tint that skill13BottomDown sets to red while aiming.
             GetComponent<SkeletonAnimation>().GetComponent<Renderer>().material.color = Color.white;
-            misEnemyOn = false;
+            mIsEnemyOn = false;
             mIsSuperSkill = false;
           
         }
@@ -138,7 +138,7 @@ namespace Game.SpriteGame
                     }
                     // State 26 attacks only while an enemy is inside its trigger; every other
                     // state but 25 and 27 always attacks on this event.
-                    if ((mTower.state != 26 && mTower.state != 25 && mTower.state != 27) || (mTower.state == 26 && misEnemyOn))
+                    if ((mTower.state != 26 && mTower.state != 25 && mTower.state != 27) || (mTower.state == 26 && mIsEnemyOn))
                     {
                         attack(false);
                     }
@@ -174,7 +174,7 @@ namespace Game.SpriteGame
                     {
                         attack(false);
                     }
-                    else if (!(mTower.state == 26 && !misEnemyOn))
+                    else if (!(mTower.state == 26 && !mIsEnemyOn))
                     {
                         attack(true);
                     }
@@ -199,7 +199,7 @@ namespace Game.SpriteGame
             InitSkill.initSkill(mTower, isSuperSkill);
             // Clears the enemy flag after each shot so state 26 needs a fresh trigger stay before
             // attacking again.
-            misEnemyOn = false;
+            mIsEnemyOn = false;
             AudioManager.Instance.PlayTowerInit(mTower.state, isSuperSkill);
 
 
@@ -218,7 +218,7 @@ namespace Game.SpriteGame
                     CancelInvoke();
                     // Uses the current pointer position and applies the super only if a Tower
                     // collider lies under it.
-                    location = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                    location = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                     Collider2D col = Physics2D.OverlapPoint(location, 1 << LayerMask.NameToLayer("Tower"));
                     if (col != null)
                     {
@@ -310,7 +310,7 @@ namespace Game.SpriteGame
  
             if (mTower.state == 13 && GetComponent<SkeletonAnimation>().AnimationName.Equals("IdieRock") && targetGo == null)
             {
-                location = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                location = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Collider2D col = Physics2D.OverlapPoint(location, 1 << LayerMask.NameToLayer("Tower"));
                 if (col != null && col.GetComponent<Tower>().mTower.state == mTower.state)
                 {
@@ -325,7 +325,7 @@ namespace Game.SpriteGame
             // While dragging, the marker follows the pointer in world space.
             if (mTower.state == 13 && GetComponent<SkeletonAnimation>().AnimationName.Equals("IdieRock") && targetGo != null)
             {
-                location = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                location = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 targetGo.transform.position = location;
             }
             
@@ -358,7 +358,7 @@ namespace Game.SpriteGame
             float mHeath = mTower.heath;
             if (heath < mHeath)
             {
-                float per = (float)mTower.curHeath / mHeath;
+                float per = mTower.curHeath / mHeath;
                 per = per * 6;
              
             }
@@ -504,7 +504,7 @@ namespace Game.SpriteGame
         {
             if (col.tag.Equals("Enemy"))
             {
-                misEnemyOn = true;
+                mIsEnemyOn = true;
                 // These states also run the shooting check each physics step while an enemy stays
                 // in range, on top of Update.
                 if (mTower.state == 12 || mTower.state == 23 || mTower.state == 24)
@@ -518,7 +518,7 @@ namespace Game.SpriteGame
         {
             if (col.tag.Equals("Enemy"))
             {
-                misEnemyOn = false;
+                mIsEnemyOn = false;
                 if (mTower.state == 23)
                 {
                     GetComponent<SkeletonAnimation>().AnimationName = "Idie";
@@ -534,7 +534,7 @@ namespace Game.SpriteGame
             if (mTower.state == 12 || mTower.state == 23 || mTower.state == 30)
             {
                 float mHeath = mTower.heath;
-                float mPer = (float)mTower.curHeath / (float)mHeath;
+                float mPer = mTower.curHeath / mHeath;
                 if (mPer <= 0.33f)
                 {
                     if (mIsSuperSkill)
