@@ -86,13 +86,13 @@ public class Home : MonoBehaviour
 					if (success)
 					{
 						// The reported score is the endless level plus the campaign max level.
-						int survivalMode=PlayerPrefs.GetInt(kw.endlessLevel)+PlayerPrefs.GetInt("MaxLevel");
+						int score=PlayerPrefs.GetInt(kw.endlessLevel)+PlayerPrefs.GetInt("MaxLevel");
 
 
-						Social.ReportScore(survivalMode, "YOUR_LEADERBOARD_ID", new System.Action<bool>((bool success2) =>
+						Social.ReportScore(score, "YOUR_LEADERBOARD_ID", (bool success2) =>
 							{
 								((PlayGamesPlatform)(Social.Active)).ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
-							}));
+							});
 
 					}
 				});
@@ -102,9 +102,9 @@ public class Home : MonoBehaviour
 		{
 			if (success) 
 			{
-				int survivalMode=PlayerPrefs.GetInt(kw.endlessLevel)+PlayerPrefs.GetInt("MaxLevel");
+				int score=PlayerPrefs.GetInt(kw.endlessLevel)+PlayerPrefs.GetInt("MaxLevel");
 
-				Social.ReportScore(survivalMode, leaderboardID, (bool success3) =>
+				Social.ReportScore(score, leaderboardID, (bool success3) =>
 					{
 						if (success3)
 						{

@@ -121,7 +121,7 @@ namespace Game.SpriteGame
 		/// </summary>
 		void shoot (int step, TowerModel model)
 		{
-			Vector2 fT = transform.position;
+			Vector2 fTarget = transform.position;
 			switch (mModel.state) {
 			case 10:
 				if(!mIsSuper){
@@ -171,9 +171,9 @@ namespace Game.SpriteGame
 				if (mIsSuper) {
 					GetComponent<Rigidbody2D> ().AddForce (Vector3.left * Global.skillSpeed * 2);
 					if (model.level == 0) {
-						GetComponent<Rigidbody2D>().DOJump (fT, 5, 5, 6);
+						GetComponent<Rigidbody2D>().DOJump (fTarget, 5, 5, 6);
 					} else {
-						GetComponent<Rigidbody2D>().DOJump (fT, -5, 5, 6);
+						GetComponent<Rigidbody2D>().DOJump (fTarget, -5, 5, 6);
 					}
 					// Super state-8 shots alternate their jump height between +5 and -5 by
 					// toggling level between 0 and 1.
@@ -182,8 +182,8 @@ namespace Game.SpriteGame
 						model.level = 0;
 					}
 				} else {
-					fT.x -= 20;
-					GetComponent<Rigidbody2D>().DOJump (fT, 2, 10, 8);
+					fTarget.x -= 20;
+					GetComponent<Rigidbody2D>().DOJump (fTarget, 2, 10, 8);
 				}
 				transform.GetChild(0).GetComponent<UpdateShadow>().setPos(true);
 				Invoke ("disable", 10);
@@ -193,31 +193,31 @@ namespace Game.SpriteGame
 				// Level 100 marks a shot aimed at a target column, landing near y=0 with up to 1
 				// unit of vertical scatter.
 				if (model.level == 100) {
-					fT.x = model.targetPosX;
-					fT.y = 0;
-					fT.y += Random.Range (-1f, 1f);
-					GetComponent<Rigidbody2D>().DOJump (fT, 0.5f, 1, 0.5f);
+					fTarget.x = model.targetPosX;
+					fTarget.y = 0;
+					fTarget.y += Random.Range (-1f, 1f);
+					GetComponent<Rigidbody2D>().DOJump (fTarget, 0.5f, 1, 0.5f);
 				} else {
-					fT.x -= Random.Range (1.5f, 2.5f);
-					fT.y += Random.Range (-.5f, .5f);
-					GetComponent<Rigidbody2D>().DOJump (fT, 2, 1, 1);
+					fTarget.x -= Random.Range (1.5f, 2.5f);
+					fTarget.y += Random.Range (-.5f, .5f);
+					GetComponent<Rigidbody2D>().DOJump (fTarget, 2, 1, 1);
 				}
 				break;
 			case 11:
 				Invoke ("disable", 30);
-				fT.x -= Random.Range (1.5f, 2.5f);
-				fT.y += Random.Range (-.5f, .5f);
-				GetComponent<Rigidbody2D>().DOJump (fT, 2, 1, 1);
+				fTarget.x -= Random.Range (1.5f, 2.5f);
+				fTarget.y += Random.Range (-.5f, .5f);
+				GetComponent<Rigidbody2D>().DOJump (fTarget, 2, 1, 1);
 				break;
 			case 13:
 				if (!mIsSuper) {
-					fT.y = 7;
-					GetComponent<Rigidbody2D>().DOMove (fT, 1);
+					fTarget.y = 7;
+					GetComponent<Rigidbody2D>().DOMove (fTarget, 1);
 				} else {
-					fT.x = model.targetPosX;
-					fT.y = model.targetPosY;
-					GetComponent<Rigidbody2D>().DOMove (fT, 1);
-					transform.GetChild (0).position = new Vector2 (transform.position.x, fT.y);
+					fTarget.x = model.targetPosX;
+					fTarget.y = model.targetPosY;
+					GetComponent<Rigidbody2D>().DOMove (fTarget, 1);
+					transform.GetChild (0).position = new Vector2 (transform.position.x, fTarget.y);
 				}
 				Invoke ("disable", 1);
 				transform.GetChild(0).GetComponent<UpdateShadow>().setPos(true);
@@ -245,23 +245,23 @@ namespace Game.SpriteGame
 				Invoke ("disable", 10);
 				break;
 			case 14:
-				fT.x = mModel.targetPosX;
-				fT.y = mModel.targetPosY;
+				fTarget.x = mModel.targetPosX;
+				fTarget.y = mModel.targetPosY;
 				if (mIsSuper) {
-					GetComponent<Rigidbody2D>().DOJump (fT, 3, 1, 2);
+					GetComponent<Rigidbody2D>().DOJump (fTarget, 3, 1, 2);
 				} else {
-					GetComponent<Rigidbody2D>().DOJump (fT, 3, 1, 2);
+					GetComponent<Rigidbody2D>().DOJump (fTarget, 3, 1, 2);
 				}
 				Invoke ("disable", 2);
 				transform.GetChild(0).GetComponent<UpdateShadow>().setPos(true);
 				break;
 			case 15:
-				fT.x = mModel.targetPosX;
-				fT.y = mModel.targetPosY;
+				fTarget.x = mModel.targetPosX;
+				fTarget.y = mModel.targetPosY;
 				if (mIsSuper) {
-					GetComponent<Rigidbody2D>().DOJump (fT, 3, 1, 2);
+					GetComponent<Rigidbody2D>().DOJump (fTarget, 3, 1, 2);
 				} else {
-					GetComponent<Rigidbody2D>().DOJump (fT, 3, 1, 2);
+					GetComponent<Rigidbody2D>().DOJump (fTarget, 3, 1, 2);
 				}
 				Invoke ("disable", 2);
 				transform.GetChild(0).GetComponent<UpdateShadow>().setPos(true);
@@ -319,14 +319,14 @@ namespace Game.SpriteGame
 				// Spawns two child shots, up (level 100) and down (level 101), from 1 unit left of
 				// this one, then restores level and posX because the model is shared with the
 				// tower.
-				float fY = mModel.posX;
+				float fPosX = mModel.posX;
 				mModel.level = 100;
 				mModel.posX = transform.position.x - 1;
 				InitSkill.initSkill (mModel, false);
 				mModel.level = 101;
 				InitSkill.initSkill (mModel, false);
 				mModel.level = 0;
-				mModel.posX = fY;
+				mModel.posX = fPosX;
 			}else if(mModel.state == 13){
 				if (GetComponent<SkeletonAnimation>().AnimationName.Equals("Idie")) {
 					// With no stored target, it aims at enemy number level and cycles the index
@@ -360,9 +360,9 @@ namespace Game.SpriteGame
 			
 			// Puts the shadow 1.1 below the shot so it lines up on the next reuse.
 			if(mModel.state == 14 || mModel.state == 15 || mModel.state == 13 || mModel.state == 2 || mModel.state == 11){
-				Vector2 fTile = transform.position;
-				fTile.y -= 1.1f;
-				transform.GetChild(0).position = fTile;
+				Vector2 fShadowPos = transform.position;
+				fShadowPos.y -= 1.1f;
+				transform.GetChild(0).position = fShadowPos;
 			}
 			gameObject.SetActive (false);
 		}
