@@ -425,181 +425,181 @@ public class ObjectPoolerManager : MonoBehaviour {
         if (temp == null) {
             // Every tower pool holder gets the same name, TowerPooler. Hierarchy searches by that
             // name cannot tell the pools apart.
-            GameObject temp1 = new GameObject("TowerPooler");
+            GameObject holder = new GameObject("TowerPooler");
 
             switch (state) {
 
                 case 1:
-                    TowerPooler1 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler1 = holder.AddComponent<ObjectPooler>();
                     TowerPooler1.PooledObject = TowerPrefab1;
                     // Requires an active object named ObjectTowerPooler. If none exists,
                     // GameObject.Find returns null and .transform throws NullReferenceException.
-                    // By then the component has already been added to temp1, but the field keeps
+                    // By then the component has already been added to holder, but the field keeps
                     // that component only because the assignment came first.
                     TowerPooler1.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 2:
-                    TowerPooler2 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler2 = holder.AddComponent<ObjectPooler>();
                     TowerPooler2.PooledObject = TowerPrefab2;
                     TowerPooler2.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 3:
-                    TowerPooler3 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler3 = holder.AddComponent<ObjectPooler>();
                     TowerPooler3.PooledObject = TowerPrefab3;
                     TowerPooler3.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 4:
-                    TowerPooler4 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler4 = holder.AddComponent<ObjectPooler>();
                     TowerPooler4.PooledObject = TowerPrefab4;
                     TowerPooler4.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 5:
-                    TowerPooler5 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler5 = holder.AddComponent<ObjectPooler>();
                     TowerPooler5.PooledObject = TowerPrefab5;
                     TowerPooler5.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 6:
-                    TowerPooler6 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler6 = holder.AddComponent<ObjectPooler>();
                     TowerPooler6.PooledObject = TowerPrefab6;
                     TowerPooler6.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 7:
-                    TowerPooler7 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler7 = holder.AddComponent<ObjectPooler>();
                     TowerPooler7.PooledObject = TowerPrefab7;
                     TowerPooler7.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 8:
-                    TowerPooler8 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler8 = holder.AddComponent<ObjectPooler>();
                     TowerPooler8.PooledObject = TowerPrefab8;
                     TowerPooler8.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 9:
-                    TowerPooler9 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler9 = holder.AddComponent<ObjectPooler>();
                     TowerPooler9.PooledObject = TowerPrefab9;
                     TowerPooler9.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 10:
-                    TowerPooler10 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler10 = holder.AddComponent<ObjectPooler>();
                     TowerPooler10.PooledObject = TowerPrefab10;
                     TowerPooler10.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 11:
-                    TowerPooler11 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler11 = holder.AddComponent<ObjectPooler>();
                     TowerPooler11.PooledObject = TowerPrefab11;
                     TowerPooler11.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 12:
-                    TowerPooler12 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler12 = holder.AddComponent<ObjectPooler>();
                     TowerPooler12.PooledObject = TowerPrefab12;
                     TowerPooler12.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 13:
-                    TowerPooler13 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler13 = holder.AddComponent<ObjectPooler>();
                     TowerPooler13.PooledObject = TowerPrefab13;
                     TowerPooler13.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 14:
-                    TowerPooler14 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler14 = holder.AddComponent<ObjectPooler>();
                     TowerPooler14.PooledObject = TowerPrefab14;
                     TowerPooler14.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 15:
-                    TowerPooler15 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler15 = holder.AddComponent<ObjectPooler>();
                     TowerPooler15.PooledObject = TowerPrefab15;
                     TowerPooler15.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 16:
-                    TowerPooler16 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler16 = holder.AddComponent<ObjectPooler>();
                     TowerPooler16.PooledObject = TowerPrefab16;
                     TowerPooler16.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 17:
-                    TowerPooler17 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler17 = holder.AddComponent<ObjectPooler>();
                     TowerPooler17.PooledObject = TowerPrefab17;
                     TowerPooler17.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 18:
-                    TowerPooler18 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler18 = holder.AddComponent<ObjectPooler>();
                     TowerPooler18.PooledObject = TowerPrefab18;
                     TowerPooler18.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 19:
-                    TowerPooler19 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler19 = holder.AddComponent<ObjectPooler>();
                     TowerPooler19.PooledObject = TowerPrefab19;
                     TowerPooler19.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 20:
-                    TowerPooler20 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler20 = holder.AddComponent<ObjectPooler>();
                     TowerPooler20.PooledObject = TowerPrefab20;
                     TowerPooler20.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 21:
-                    TowerPooler21 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler21 = holder.AddComponent<ObjectPooler>();
                     TowerPooler21.PooledObject = TowerPrefab21;
                     TowerPooler21.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 22:
-                    TowerPooler22 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler22 = holder.AddComponent<ObjectPooler>();
                     TowerPooler22.PooledObject = TowerPrefab22;
                     TowerPooler22.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 23:
-                    TowerPooler23 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler23 = holder.AddComponent<ObjectPooler>();
                     TowerPooler23.PooledObject = TowerPrefab23;
                     TowerPooler23.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 24:
-                    TowerPooler24 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler24 = holder.AddComponent<ObjectPooler>();
                     TowerPooler24.PooledObject = TowerPrefab24;
                     TowerPooler24.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 25:
-                    TowerPooler25 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler25 = holder.AddComponent<ObjectPooler>();
                     TowerPooler25.PooledObject = TowerPrefab25;
                     TowerPooler25.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 26:
-                    TowerPooler26 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler26 = holder.AddComponent<ObjectPooler>();
                     TowerPooler26.PooledObject = TowerPrefab26;
                     TowerPooler26.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 27:
-                    TowerPooler27 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler27 = holder.AddComponent<ObjectPooler>();
                     TowerPooler27.PooledObject = TowerPrefab27;
                     TowerPooler27.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 28:
-                    TowerPooler28 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler28 = holder.AddComponent<ObjectPooler>();
                     TowerPooler28.PooledObject = TowerPrefab28;
                     TowerPooler28.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 29:
-                    TowerPooler29 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler29 = holder.AddComponent<ObjectPooler>();
                     TowerPooler29.PooledObject = TowerPrefab29;
                     TowerPooler29.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 30:
-                    TowerPooler30 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler30 = holder.AddComponent<ObjectPooler>();
                     TowerPooler30.PooledObject = TowerPrefab30;
                     TowerPooler30.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 31:
-                    TowerPooler31 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler31 = holder.AddComponent<ObjectPooler>();
                     TowerPooler31.PooledObject = TowerPrefab31;
                     TowerPooler31.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 32:
-                    TowerPooler32 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler32 = holder.AddComponent<ObjectPooler>();
                     TowerPooler32.PooledObject = TowerPrefab32;
                     TowerPooler32.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 36:
-                    TowerPooler36 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler36 = holder.AddComponent<ObjectPooler>();
                     TowerPooler36.PooledObject = TowerPrefab36;
                     TowerPooler36.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
                 case 37:
-                    TowerPooler37 = temp1.AddComponent<ObjectPooler>();
+                    TowerPooler37 = holder.AddComponent<ObjectPooler>();
                     TowerPooler37.PooledObject = TowerPrefab37;
                     TowerPooler37.Initialize(GameObject.Find("ObjectTowerPooler").transform);
                     break;
@@ -663,152 +663,152 @@ public class ObjectPoolerManager : MonoBehaviour {
         if (temp == null) {
             // All skill pool holders share the name SkillPooler, so the name does not say which
             // pool a holder carries.
-            GameObject temp1 = new GameObject("SkillPooler");
+            GameObject holder = new GameObject("SkillPooler");
             switch (state) {
                 case 1:
-                    SkillPooler1 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler1 = holder.AddComponent<ObjectPooler>();
                     SkillPooler1.PooledObject = SkillPrefab1;
                     // Requires an active object named ObjectSkillPooler. Otherwise Find returns
                     // null and .transform throws NullReferenceException.
                     SkillPooler1.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 2:
-                    SkillPooler2 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler2 = holder.AddComponent<ObjectPooler>();
                     SkillPooler2.PooledObject = SkillPrefab2;
                     SkillPooler2.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 // Must build the same field and prefab as case 1, because the lookup maps state 3
                 // to SkillPooler1.
                 case 3:
-                    SkillPooler1 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler1 = holder.AddComponent<ObjectPooler>();
                     SkillPooler1.PooledObject = SkillPrefab1;
                     SkillPooler1.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 4:
-                    SkillPooler1 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler1 = holder.AddComponent<ObjectPooler>();
                     SkillPooler1.PooledObject = SkillPrefab1;
                     SkillPooler1.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 5:
-                    SkillPooler5 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler5 = holder.AddComponent<ObjectPooler>();
                     SkillPooler5.PooledObject = SkillPrefab5;
                     SkillPooler5.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 6:
-                    SkillPooler6 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler6 = holder.AddComponent<ObjectPooler>();
                     SkillPooler6.PooledObject = SkillPrefab6;
                     SkillPooler6.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 7:
-                    SkillPooler7 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler7 = holder.AddComponent<ObjectPooler>();
                     SkillPooler7.PooledObject = SkillPrefab7;
                     SkillPooler7.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 8:
-                    SkillPooler8 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler8 = holder.AddComponent<ObjectPooler>();
                     SkillPooler8.PooledObject = SkillPrefab8;
                     SkillPooler8.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 9:
-                    SkillPooler9 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler9 = holder.AddComponent<ObjectPooler>();
                     SkillPooler9.PooledObject = SkillPrefab9;
                     SkillPooler9.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 10:
-                    SkillPooler10 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler10 = holder.AddComponent<ObjectPooler>();
                     SkillPooler10.PooledObject = SkillPrefab10;
                     SkillPooler10.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 // Must match case 2, because the lookup maps state 11 to SkillPooler2.
                 case 11:
-                    SkillPooler2 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler2 = holder.AddComponent<ObjectPooler>();
                     SkillPooler2.PooledObject = SkillPrefab2;
                     SkillPooler2.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 13:
-                    SkillPooler13 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler13 = holder.AddComponent<ObjectPooler>();
                     SkillPooler13.PooledObject = SkillPrefab13;
                     SkillPooler13.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 14:
-                    SkillPooler14 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler14 = holder.AddComponent<ObjectPooler>();
                     SkillPooler14.PooledObject = SkillPrefab14;
                     SkillPooler14.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 15:
-                    SkillPooler15 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler15 = holder.AddComponent<ObjectPooler>();
                     SkillPooler15.PooledObject = SkillPrefab15;
                     SkillPooler15.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 16:
-                    SkillPooler16 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler16 = holder.AddComponent<ObjectPooler>();
                     SkillPooler16.PooledObject = SkillPrefab16;
                     SkillPooler16.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 17:
-                    SkillPooler17 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler17 = holder.AddComponent<ObjectPooler>();
                     SkillPooler17.PooledObject = SkillPrefab17;
                     SkillPooler17.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 18:
-                    SkillPooler18 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler18 = holder.AddComponent<ObjectPooler>();
                     SkillPooler18.PooledObject = SkillPrefab18;
                     SkillPooler18.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 19:
-                    SkillPooler19 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler19 = holder.AddComponent<ObjectPooler>();
                     SkillPooler19.PooledObject = SkillPrefab19;
                     SkillPooler19.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 22:
-                    SkillPooler22 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler22 = holder.AddComponent<ObjectPooler>();
                     SkillPooler22.PooledObject = SkillPrefab22;
                     SkillPooler22.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 // Must match case 22, because the lookup maps state 32 to SkillPooler22.
                 case 32:
-                    SkillPooler22 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler22 = holder.AddComponent<ObjectPooler>();
                     SkillPooler22.PooledObject = SkillPrefab22;
                     SkillPooler22.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 26:
-                    SkillPooler26 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler26 = holder.AddComponent<ObjectPooler>();
                     SkillPooler26.PooledObject = SkillPrefab26;
                     SkillPooler26.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 // Must match case 22, because the lookup maps state 28 to SkillPooler22.
                 case 28:
-                    SkillPooler22 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler22 = holder.AddComponent<ObjectPooler>();
                     SkillPooler22.PooledObject = SkillPrefab22;
                     SkillPooler22.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 29:
-                    SkillPooler29 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler29 = holder.AddComponent<ObjectPooler>();
                     SkillPooler29.PooledObject = SkillPrefab29;
                     SkillPooler29.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 31:
-                    SkillPooler31 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler31 = holder.AddComponent<ObjectPooler>();
                     SkillPooler31.PooledObject = SkillPrefab31;
                     SkillPooler31.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 33:
-                    SkillPooler33 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler33 = holder.AddComponent<ObjectPooler>();
                     SkillPooler33.PooledObject = SkillPrefab33;
                     SkillPooler33.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 34:
-                    SkillPooler34 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler34 = holder.AddComponent<ObjectPooler>();
                     SkillPooler34.PooledObject = SkillPrefab34;
                     SkillPooler34.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 35:
-                    SkillPooler35 = temp1.AddComponent<ObjectPooler>();
+                    SkillPooler35 = holder.AddComponent<ObjectPooler>();
                     SkillPooler35.PooledObject = SkillPrefab35;
                     SkillPooler35.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
                 case 100:
-                    SkillEnemyPooler = temp1.AddComponent<ObjectPooler>();
+                    SkillEnemyPooler = holder.AddComponent<ObjectPooler>();
                     SkillEnemyPooler.PooledObject = SkillEnemyPrefab;
                     SkillEnemyPooler.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;
@@ -816,7 +816,7 @@ public class ObjectPoolerManager : MonoBehaviour {
                 // both switches lands here, so adding a state to only one of them splits it
                 // between two pools.
                 default:
-                    SkillGeneralPooler = temp1.AddComponent<ObjectPooler>();
+                    SkillGeneralPooler = holder.AddComponent<ObjectPooler>();
                     SkillGeneralPooler.PooledObject = SkillGeneralPrefab;
                     SkillGeneralPooler.Initialize(GameObject.Find("ObjectSkillPooler").transform);
                     break;

@@ -112,8 +112,7 @@ namespace Game.Init
             temp.GetComponent<SkeletonAnimation>().GetComponent<Renderer>().sortingOrder = step + 3;
             temp.GetComponent<Enemy>().setState(enemy);
             // Lane base y plus 1, the same offset towers use, so enemies and towers line up.
-            Vector2 temPos = new Vector2(posx, Global.posY[enemy.step] + 1);
-            temp.transform.position = temPos;
+            temp.transform.position = new Vector2(posx, Global.posY[enemy.step] + 1);
             // Pooled objects keep their last skin, animation and tint, and slots hidden by
             // initRemoveSlot stay hidden. Both resets run on every spawn.
             resetEnemy(temp, state);
@@ -399,9 +398,7 @@ namespace Game.Init
             for (int i = 1; i <= 5; i++)
             {
                 ObjectPoolerManager.Instance.initTower(31);
-                GameObject temp = null;
-
-                temp = ObjectPoolerManager.Instance.TowerPooler31.GetPooledObject();
+                GameObject temp = ObjectPoolerManager.Instance.TowerPooler31.GetPooledObject();
                 temp.SetActive(true);
                 TowerModel tower = new TowerModel();
                 tower.heath = Global.towerHeath[31];
@@ -523,15 +520,15 @@ namespace Game.Init
         /// pelvis, and a pooled sprite is placed at the slot's bone. resetSlot brings the hidden
         /// slot back on the next spawn.
         /// </summary>
-        public static void initRemoveSlot(GameObject goT, string name,int order,int state,bool isBlood)
+        public static void initRemoveSlot(GameObject go, string name,int order,int state,bool isBlood)
         {
 
-            Slot slot = goT.GetComponent<SkeletonAnimation>().skeleton.FindSlot(name);
+            Slot slot = go.GetComponent<SkeletonAnimation>().skeleton.FindSlot(name);
             // Bone coordinates are local to the skeleton; TransformPoint converts them to world
             // space.
-            Vector3 position = goT.transform.TransformPoint(new Vector3(slot.bone.worldX, slot.bone.worldY, 0f));
+            Vector3 position = go.transform.TransformPoint(new Vector3(slot.bone.worldX, slot.bone.worldY, 0f));
             Vector3 rotation = new Vector3(0f, 0f, slot.bone.rotation);
-            if (!name.Equals("pelvis"))
+            if (!name.Equals(kw.pelvis))
             {
                 slot.a = 0;
             }
