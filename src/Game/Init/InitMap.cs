@@ -25,9 +25,6 @@ namespace Game.Init
         public static List<WaveModel> map1()
         {
             List<WaveModel> listWave = new List<WaveModel>();
-            WaveModel wave = new WaveModel();
-            List<EnemyModel> listEnemy = new List<EnemyModel>();
-            EnemyModel enemy = new EnemyModel();
             // Map 0 is treated as unset and promoted to map 1 before the asset name is built.
             if (Global.map == 0)
             {
@@ -39,13 +36,13 @@ namespace Game.Init
             var waves = root.Elements("Wave");
             foreach (XElement wav in waves)
             {
-                wave = new WaveModel();
-                listEnemy = new List<EnemyModel>();
+                WaveModel wave = new WaveModel();
+                List<EnemyModel> listEnemy = new List<EnemyModel>();
                 wave.time = float.Parse(wav.Attribute("Time").Value);
                 var enemies = wav.Elements("Enemy");
                 foreach (XElement eny in enemies)
                 {
-                    enemy = InitMap.initEnemy(int.Parse(eny.Attribute("State").Value), int.Parse(eny.Attribute("Step").Value));
+                    EnemyModel enemy = InitMap.initEnemy(int.Parse(eny.Attribute("State").Value), int.Parse(eny.Attribute("Step").Value));
                     listEnemy.Add(enemy);
                 }
                 wave.enemy = listEnemy;
