@@ -149,11 +149,11 @@ namespace Game.Init
                 string[] toInits = toInit.Split(new char[] { '*' });
                 for (int i = 0; i < toInits.Length; i++)
                 {
-                    string[] toInit2 = toInits[i].Split(new char[] { '_' });
-                    int state = int.Parse(toInit2[0]);
-                    float posX = float.Parse(toInit2[1]);
-                    float posY = float.Parse(toInit2[2]);
-                    int level = int.Parse(toInit2[3]);
+                    string[] fields = toInits[i].Split(new char[] { '_' });
+                    int state = int.Parse(fields[0]);
+                    float posX = float.Parse(fields[1]);
+                    float posY = float.Parse(fields[2]);
+                    int level = int.Parse(fields[3]);
                     // A saved tower is placed only if a tile matches its position; otherwise it is
                     // dropped silently.
                     GameObject fTile = ValriroUtil.getObjWithPos(tilesChild, new Vector2(posX, posY));

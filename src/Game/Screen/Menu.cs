@@ -156,34 +156,34 @@ namespace Game.Screen
 		{
 			int maxLevel = PlayerPrefs.GetInt ("MaxLevel");
 			for (int i=0; i < pnMap.transform.childCount; i++) {
-				Transform temp =pnMap.transform.GetChild (i);
+				Transform button =pnMap.transform.GetChild (i);
 				// Child 3 is the level number; children 0 to 2 are the star icons.
-				temp.GetChild (3).GetComponent<Text> ().text = (i + 1+mMapState*12)+string.Empty;
+				button.GetChild (3).GetComponent<Text> ().text = (i + 1+mMapState*12)+string.Empty;
 				int star =PlayerPrefs.GetInt ("Map" + (i+ 1+mMapState*12));
 
 				// With no stars, only the current MaxLevel button is white, the rest are gray, and
 				// the star icons are hidden.
 				if (star == 0) {
 					if (maxLevel == i + 1+mMapState*12) {
-						temp.GetComponent<Image> ().color = Color.white;
+						button.GetComponent<Image> ().color = Color.white;
 					} else {
-						temp.GetComponent<Image> ().color = Color.gray;
+						button.GetComponent<Image> ().color = Color.gray;
 					}
-					temp.GetChild (0).gameObject.SetActive (false);
-					temp.GetChild (1).gameObject.SetActive (false);
-					temp.GetChild (2).gameObject.SetActive (false);
+					button.GetChild (0).gameObject.SetActive (false);
+					button.GetChild (1).gameObject.SetActive (false);
+					button.GetChild (2).gameObject.SetActive (false);
 				} else {
-					temp.GetComponent<Image> ().color = Color.white;
-						temp.GetChild (0).gameObject.SetActive (true);
-						temp.GetChild (1).gameObject.SetActive (true);
-						temp.GetChild (2).gameObject.SetActive (true);
+					button.GetComponent<Image> ().color = Color.white;
+						button.GetChild (0).gameObject.SetActive (true);
+						button.GetChild (1).gameObject.SetActive (true);
+						button.GetChild (2).gameObject.SetActive (true);
 					if (star > 0) {
-						temp.GetChild (0).GetComponent<Image> ().color = Color.yellow;
+						button.GetChild (0).GetComponent<Image> ().color = Color.yellow;
 						if (star > 1) {
-							temp.GetChild (1).GetComponent<Image> ().color = Color.yellow;
+							button.GetChild (1).GetComponent<Image> ().color = Color.yellow;
 						}
 						if (star > 2) {
-							temp.GetChild (2).GetComponent<Image> ().color = Color.yellow;
+							button.GetChild (2).GetComponent<Image> ().color = Color.yellow;
 						}
 					}
 				}
