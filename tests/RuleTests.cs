@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: map data, enemy stages, skills, the queries and the pools.
+    /// The rules of play: map data, enemy stages, skills, the queries and the pools.
     /// </summary>
     public class RuleTests : GameTest
     {
