@@ -37,7 +37,7 @@ namespace Tests
             for (int map = 1; map <= 48; map++)
             {
                 Global.map = map;
-                List<WaveModel> waves = InitMap.map1();
+                List<WaveModel> waves = InitMap.loadMap();
                 Assert.NotEmpty(waves);
                 Assert.Equal(14, Global.initEnemy.Length);
                 Assert.All(Global.initEnemy, s => Assert.InRange(s, 1, 13));
@@ -49,7 +49,7 @@ namespace Tests
                 });
             }
             Global.map = 0;
-            Assert.Equal(4, InitMap.map1().Count);
+            Assert.Equal(4, InitMap.loadMap().Count);
             Assert.Equal(1, Global.map);
         }
 

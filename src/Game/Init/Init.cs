@@ -166,7 +166,7 @@ namespace Game.Init
         }
         void initBG()
         {
-            fWaves = InitMap.map1();
+            fWaves = InitMap.loadMap();
             // An empty wave list makes these divisions yield infinity, which would break the
             // progress bar layout.
             waveScale = 275.00f / fWaves.Count;

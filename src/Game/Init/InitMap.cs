@@ -22,7 +22,7 @@ namespace Game.Init
         /// Reads Global.map, also writes Global.initEnemy, and returns the waves in file order. A
         /// missing asset or attribute throws rather than yielding an empty list.
         /// </summary>
-        public static List<WaveModel> map1()
+        public static List<WaveModel> loadMap()
         {
             List<WaveModel> listWave = new List<WaveModel>();
             // Map 0 is treated as unset and promoted to map 1 before the asset name is built.
